@@ -205,9 +205,9 @@ namespace EIFMGR.Tool
             // Fall back to the default message implementations when no plugin provides one.
             // Libraries imported next can then rely on both being present.
             appRootContainer.Add(dSPACE.EIF.Object.GetInterface<dSPACE.EIF.Messages.Definitions.Interfaces.IFMessagesProgress>(appRoot) ??
-                        dSPACE.EIF.Messages.Definitions.Interfaces.IFMessagesProgressDefault);
+                        new dSPACE.EIF.Messages.Definitions.Interfaces.IFMessagesProgressDefault());
             appRootContainer.Add(dSPACE.EIF.Object.GetInterface<dSPACE.EIF.Messages.Definitions.Interfaces.IFMessages>(appRoot) ??
-                        dSPACE.EIF.Messages.Definitions.Interfaces.IFMessagesDefault);
+                        new dSPACE.EIF.Messages.Definitions.Interfaces.IFMessagesDefault());
 
             using (dSPACE.EIF.Container handleLib = dataManager.GetHandle(appRootContainer, updateData))
             {
