@@ -121,7 +121,7 @@ namespace EIFMGR.Tool
                     // Srec line length option
                     if (arg.ToLower().Contains("-srec-line-length="))
                     {
-                        var opt = System.Text.RegularExpressions.Regex.Replace(arg, "-srec-line-length=", "", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                        var opt = arg.ToLower().Replace("-srec-line-length=", "");
                         try
                         {
                             // Negative, non-numeric or overflowing values throw and are ignored.
