@@ -114,7 +114,7 @@ namespace EIFMGR.Tool
                         if (!string.IsNullOrEmpty(sSelection))
                         {
                             List<string> lStrs = new List<string>(sSelection.Split(','));
-                            debugMode.AddRange((from lStr in lStrs where ((new string(lStr.ToCharArray())).Trim() != "") select lStr).ToList());
+                            debugMode.AddRange((from lStr in lStrs where (lStr.Trim() != "") select lStr).ToList());
                         }
                     }
 
