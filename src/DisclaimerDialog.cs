@@ -119,7 +119,7 @@ namespace EIFMGR
             this.checkBoxWarningShow.TabIndex = 2;
             this.checkBoxWarningShow.Text = "Always show this warning during start-up";
             this.checkBoxWarningShow.UseVisualStyleBackColor = true;
-            this.checkBoxWarningShow.CheckedChanged += new System.EventHandler(this.checkBoxWaningShow_CheckedChanged);
+            this.checkBoxWarningShow.CheckedChanged += new System.EventHandler(this.checkBoxWarningShow_CheckedChanged);
             // 
             // richTextBox
             // 
@@ -194,7 +194,7 @@ namespace EIFMGR
             }
         }
 
-        private void checkBoxWaningShow_CheckedChanged(object sender, EventArgs e)
+        private void checkBoxWarningShow_CheckedChanged(object sender, EventArgs e)
         {
             // Writes on every toggle, not only on close.
             DisclaimerDialog.ChangeSettingsFile(checkBoxWarningShow.Checked);
