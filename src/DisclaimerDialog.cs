@@ -205,12 +205,9 @@ namespace EIFMGR
             Assembly asm = Assembly.GetEntryAssembly();
             string asmVersion = asm.GetName().Version.ToString();
             string shortVersion = asmVersion.Substring(0, asmVersion.LastIndexOf("."));
-            string separator1 = "\\";
-            string separator2 = @"\";
             string asmName = asm.GetName().Name;
-            string toolWorkingDir = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) +
-                separator2 + @"dSPACE" + separator2 + asmName + separator1 + shortVersion + separator1;
-            settingsPath = toolWorkingDir;
+            settingsPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) +
+                @"\dSPACE\" + asmName + @"\" + shortVersion + @"\";
         }
 
         /// <summary>
