@@ -353,13 +353,12 @@ namespace EIFMGR
                 tempNode = xmlDocument.CreateNode(XmlNodeType.Element, "General", "");
                 topNode.AppendChild(tempNode);
             }
+
+            if (newElement)
             {
-                if (newElement)
-                {
-                    XmlNode newNode = xmlDocument.CreateNode(XmlNodeType.Element, "ShowDisclaimer", "");
-                    newNode.InnerText = showDisclaimer.ToString();
-                    tempNode.AppendChild(newNode);
-                }
+                XmlNode newNode = xmlDocument.CreateNode(XmlNodeType.Element, "ShowDisclaimer", "");
+                newNode.InnerText = showDisclaimer.ToString();
+                tempNode.AppendChild(newNode);
             }
 
             // File.Create truncates, so the file is fully rewritten on every read.
