@@ -383,12 +383,12 @@ namespace EIFMGR
                 settingsDocument.Load(sr);
             }
 
-            XmlNodeList sshowDisclaimerNodeList = settingsDocument.SelectNodes("//dSPACE/General/ShowDisclaimer");
+            XmlNodeList showDisclaimerNodeList = settingsDocument.SelectNodes("//dSPACE/General/ShowDisclaimer");
 
             // Writes only when the stored value actually changes.
             if (showDisclaimer != actualBool)
             {
-                sshowDisclaimerNodeList[0].InnerText = showDisclaimer.ToString();
+                showDisclaimerNodeList[0].InnerText = showDisclaimer.ToString();
 
                 using (StreamWriter sw = new StreamWriter(File.Create(file)))
                 {
