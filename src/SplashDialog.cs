@@ -147,7 +147,7 @@ namespace EIFMGR
         public SplashDialog()
         {         
             InitializeComponent();
-            // Shifts the title up 30 pixels from its designer position, to y = 98.
+            // Places the title 30 pixels above the Manager label, at y = 98.
             this.labelECUInterface.Location = new Point(3, 128 - 30);
 
             string lversion = Assembly.GetEntryAssembly().GetName().Version.ToString();
